@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MathModule
+{
+    public MathModule()
+    {
+        // constructor, meh
+    }
+}
