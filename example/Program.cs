@@ -1,0 +1,69 @@
+// Does Unity's part for each job: builds its scene in code, runs its frames and ends the scene.
+using System;
+using UnityEngine;
+
+// What each job's Unity scene would hold, with inspector values set as fields
+public static class Scenes
+{
+	public static Camera MainCamera()
+	{
+		Camera camera = new GameObject().AddComponent<Camera>();
+		camera.transform.position = new Vector3(0, 10, 0); // straight above the board
+		camera.orthographicSize = 0.5f;
+		return camera;
+	}
+
+	// the camera, the board with its joint and controller, and a ball off the centre
+	public static BoardController Board()
+	{
+		MainCamera();
+		GameObject board = new GameObject();
+		BoardController boardController = board.AddComponent<BoardController>();
+		boardController.boardJoint = board.AddComponent<ConfigurableJoint>();
+		boardController.board = board;
+		boardController.boardAngleLimits = new Vector3(15, 0, 15);
+		boardController.ball = new GameObject();
+		boardController.ball.transform.position = new Vector3(0.15f, 0.1f, -0.1f);
+		boardController.ball.AddComponent<Rigidbody>();
+		boardController.ball.AddComponent<BallRespawner>().thresholdY = -1;
+		return boardController;
+	}
+
+	public static Ballance Ballance()
+	{
+		Ballance ballance = new GameObject().AddComponent<Ballance>();
+		ballance.boardController = Board();
+		ballance.changePositionTimeDelta = 2;
+		ballance.changePositionRadius = 0.2f;
+		new GameObject().AddComponent<SetResolution>().targetResolution = new Vector2Int(800, 800);
+		return ballance;
+	}
+}
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		switch (args.Length > 0 ? args[0] : "")
+		{
+			case "ballance":
+				Ballance ballance = Scenes.Ballance();
+				for (int frame = 1; frame <= 400; frame++)
+				{
+					PlayerLoop.RunFrame();
+					if (frame % 25 == 0) Print(frame, ballance);
+				}
+				break;
+			default:
+				Console.WriteLine("usage: dotnet run --project example -- ballance");
+				return;
+		}
+		PlayerLoop.EndScene();
+	}
+
+	static void Print(int frame, Ballance ballance)
+	{
+		BoardController board = ballance.boardController;
+		Console.WriteLine($"frame {frame}: ball {board.GetBallPosition().ToString("0.000")} target {ballance.targetPos.ToString("0.000")} servos ({ballance.servoController.servo_actual_pos[0]}, {ballance.servoController.servo_actual_pos[1]}) board angle ({board.boardTargetAngle.x:0.00}, {board.boardTargetAngle.z:0.00})");
+	}
+}
