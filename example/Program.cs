@@ -1,5 +1,6 @@
 // Does Unity's part for each job: builds its scene in code, runs its frames and ends the scene.
 using System;
+using System.Threading;
 using UnityEngine;
 
 // What each job's Unity scene would hold, with inspector values set as fields
@@ -38,6 +39,16 @@ public static class Scenes
 		new GameObject().AddComponent<SetResolution>().targetResolution = new Vector2Int(800, 800);
 		return ballance;
 	}
+
+	// the board driven by the Python controller instead of Ballance
+	public static CommunicationManager Python()
+	{
+		CommunicationManager communicationManager = new GameObject().AddComponent<CommunicationManager>();
+		communicationManager.boardController = Board();
+		return communicationManager;
+	}
+
+	public static HelloClient Hello() => new GameObject().AddComponent<HelloClient>();
 }
 
 public static class Program
@@ -54,11 +65,33 @@ public static class Program
 					if (frame % 25 == 0) Print(frame, ballance);
 				}
 				break;
+			case "python":
+				CommunicationManager communicationManager = Scenes.Python();
+				for (int frame = 1; frame <= 240; frame++)
+				{
+					// no physics here: the scene rolls the ball around the board itself
+					communicationManager.boardController.ball.transform.position = new Vector3(0.3f * MathF.Cos(frame * 0.03f), 0.1f, 0.3f * MathF.Sin(frame * 0.03f));
+					RunFrameInRealTime();
+					if (frame % 20 == 0)
+						Console.WriteLine($"frame {frame}: ball sent \"{communicationManager.GetBallPosition()}\" board angle ({communicationManager.boardController.boardTargetAngle.x:0.00}, {communicationManager.boardController.boardTargetAngle.z:0.00})");
+				}
+				break;
+			case "hello":
+				Scenes.Hello();
+				for (int frame = 1; frame <= 120; frame++) RunFrameInRealTime();
+				break;
 			default:
-				Console.WriteLine("usage: dotnet run --project example -- ballance");
+				Console.WriteLine("usage: dotnet run --project example -- ballance|python|hello");
 				return;
 		}
 		PlayerLoop.EndScene();
+	}
+
+	// a scene that talks to another thread paces its frames at the physics step
+	static void RunFrameInRealTime()
+	{
+		PlayerLoop.RunFrame();
+		Thread.Sleep((int)(Time.fixedDeltaTime * 1000));
 	}
 
 	static void Print(int frame, Ballance ballance)

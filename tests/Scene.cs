@@ -8,7 +8,7 @@ using Xunit;
 // Each test builds its scene with the example's set-up, and ends it
 public abstract class Scene : IDisposable
 {
-	public void Dispose() => PlayerLoop.EndScene();
+	public virtual void Dispose() => PlayerLoop.EndScene();
 
 	protected static void RunFrames(int count)
 	{

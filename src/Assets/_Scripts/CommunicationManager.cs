@@ -18,6 +18,14 @@ public class CommunicationManager : MonoBehaviour
 		_communicator.Start();
 	}
 
+	// hand the ball position to the thread and its servos to the board
+	void FixedUpdate()
+	{
+		SetBallPosition(boardController.GetBallPosition());
+		Vector2Int s = GetServos();
+		boardController.MoveServos(s.x, s.y);
+	}
+
 	public void SetBallPosition(Vector2 pos)
 	{
 		lock (threadLocker)
