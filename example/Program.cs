@@ -40,6 +40,13 @@ public static class Scenes
 		return ballance;
 	}
 
+	public static Ballance Optimize()
+	{
+		Ballance ballance = Ballance();
+		ballance.optimizePID = true;
+		return ballance;
+	}
+
 	// the board driven by the Python controller instead of Ballance
 	public static CommunicationManager Python()
 	{
@@ -65,6 +72,19 @@ public static class Program
 					if (frame % 25 == 0) Print(frame, ballance);
 				}
 				break;
+			case "optimize":
+				Ballance optimized = Scenes.Optimize();
+				Vector3 gains = Vector3.zero;
+				for (int frame = 1; frame <= 6000 && optimized.enabled; frame++) // a few candidates of the search
+				{
+					PlayerLoop.RunFrame();
+					if (!gains.Equals(optimized.pidController.GetKPID()))
+					{
+						gains = optimized.pidController.GetKPID();
+						Console.WriteLine($"frame {frame}: testing KP {gains.x} KI {gains.y} KD {gains.z}");
+					}
+				}
+				break;
 			case "python":
 				CommunicationManager communicationManager = Scenes.Python();
 				for (int frame = 1; frame <= 240; frame++)
@@ -81,7 +101,7 @@ public static class Program
 				for (int frame = 1; frame <= 120; frame++) RunFrameInRealTime();
 				break;
 			default:
-				Console.WriteLine("usage: dotnet run --project example -- ballance|python|hello");
+				Console.WriteLine("usage: dotnet run --project example -- ballance|optimize|python|hello");
 				return;
 		}
 		PlayerLoop.EndScene();

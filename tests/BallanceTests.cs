@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,25 @@ public class BallanceTests : Scene
 		Assert.Equal(Mathf.Sign(servo.x), Mathf.Sign(angle.z)); // channel 0 tilts z
 		Assert.Equal(-Mathf.Sign(servo.y), Mathf.Sign(angle.x)); // channel 1, reversed, tilts x
 		Assert.Equal(angle, ballance.boardController.boardJoint.targetRotation.eulerAngles);
+	}
+
+	[Fact]
+	public void OptimizerTriesEveryCandidateKeepsTheBestAndStops()
+	{
+		Ballance ballance = Scenes.Optimize();
+		RunFrames(1);
+		PIDOptimizer optimizer = ballance.pidOptimizer;
+		optimizer.KP_range = optimizer.KI_range = optimizer.KD_range = new Vector2(100, 200);
+		HashSet<Vector3> tested = new HashSet<Vector3>();
+		for (int frame = 0; frame < 20000 && ballance.enabled; frame++)
+		{
+			tested.Add(ballance.pidController.GetKPID());
+			RunFrames(1);
+		}
+		Assert.False(ballance.enabled);
+		Assert.Equal(8, tested.Count);
+		Assert.Contains(new Vector3(optimizer.bestFound.x, optimizer.bestFound.y, optimizer.bestFound.z), tested);
+		Assert.True(optimizer.bestFound.w >= 0);
 	}
 
 	[Fact]

@@ -29,6 +29,10 @@ public class Ballance : MonoBehaviour
 
 	public float changePositionTimeDelta;
 	public float changePositionRadius;
+	/// <summary>
+	/// Tunes the PID gains with the PIDOptimizer instead of running with the default ones
+	/// </summary>
+	public bool optimizePID;
 	float timer;
 
 
@@ -37,6 +41,7 @@ public class Ballance : MonoBehaviour
     {
 		servoController = new ServoControllerModule();
 		pidController = new PIDControllerModule();
+		if (optimizePID) pidOptimizer = new PIDOptimizer(this);
 	}
 
 
@@ -70,6 +75,7 @@ public class Ballance : MonoBehaviour
 		// Update PID controller values
 		pidController.setActualValue(ballPosition);
         pidController.doupdate(deltaTime);
+		if (pidOptimizer != null) pidOptimizer.doupdate(deltaTime);
 
 		ballPosition_previous = ballPosition;
 
