@@ -1,7 +1,10 @@
 // Does Unity's part for each job: builds its scene in code, runs its frames and ends the scene.
 using System;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 
 // What each job's Unity scene would hold, with inspector values set as fields
 public static class Scenes
@@ -55,6 +58,28 @@ public static class Scenes
 		return communicationManager;
 	}
 
+	// the capture tool on the camera's object, a ball, and the UI's canvas with its four input fields
+	public static ScreenshotManager Capture(string cameraResolution, string captureResolution, string captureCount, string savePath)
+	{
+		ScreenshotManager screenshotManager = MainCamera().gameObject.AddComponent<ScreenshotManager>();
+		screenshotManager.randomness = 0.2f;
+		screenshotManager.ball = new GameObject().transform;
+		screenshotManager.ball.position = new Vector3(0.1f, 0, -0.05f);
+		Transform canvas = new GameObject().AddComponent<Canvas>().transform;
+		InputField Field(string text)
+		{
+			InputField inputField = new GameObject().AddComponent<InputField>();
+			inputField.transform.parent = canvas;
+			inputField.text = text;
+			return inputField;
+		}
+		screenshotManager.cameraResInputField = Field(cameraResolution);
+		screenshotManager.captureResInputField = Field(captureResolution);
+		screenshotManager.captureCountInputField = Field(captureCount);
+		screenshotManager.savePathInputField = Field(savePath);
+		return screenshotManager;
+	}
+
 	public static HelloClient Hello() => new GameObject().AddComponent<HelloClient>();
 }
 
@@ -85,6 +110,15 @@ public static class Program
 					}
 				}
 				break;
+			case "capture":
+				ScreenshotManager screenshotManager = Scenes.Capture(args[1], args[2], args[3], args[4]);
+				DateTime start = DateTime.UtcNow;
+				PlayerLoop.RunFrame();
+				screenshotManager.StartGrabbing(); // as the UI's button
+				while (screenshotManager.grab) PlayerLoop.RunFrame();
+				foreach (string file in Directory.GetFiles(args[4] + "/GeneratedFrames").Where(f => File.GetLastWriteTimeUtc(f) >= start))
+					Console.WriteLine(file);
+				break;
 			case "python":
 				CommunicationManager communicationManager = Scenes.Python();
 				for (int frame = 1; frame <= 240; frame++)
@@ -101,7 +135,7 @@ public static class Program
 				for (int frame = 1; frame <= 120; frame++) RunFrameInRealTime();
 				break;
 			default:
-				Console.WriteLine("usage: dotnet run --project example -- ballance|optimize|python|hello");
+				Console.WriteLine("usage: dotnet run --project example -- ballance|optimize|python|hello, or capture <camera resolution> <capture resolution> <count> <folder>");
 				return;
 		}
 		PlayerLoop.EndScene();
