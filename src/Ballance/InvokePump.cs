@@ -22,4 +22,16 @@ using UnityEngine;
 				_callbacks += callback;
 			}
 		}
+
+		// runs the queued callbacks on the main thread, once each
+		void Update()
+		{
+			System.Action callbacks;
+			lock (_lock)
+			{
+				callbacks = _callbacks;
+				_callbacks = null;
+			}
+			callbacks?.Invoke();
+		}
 	}
