@@ -176,12 +176,14 @@ namespace UnityEngine
 
 		public static void EndScene()
 		{
-			foreach (MonoBehaviour behaviour in GameObject.scene.SelectMany(o => o.components).OfType<MonoBehaviour>()) Send(behaviour, "OnDestroy");
+			foreach (MonoBehaviour behaviour in AllBehaviours()) Send(behaviour, "OnDestroy");
 			GameObject.scene.Clear();
 		}
 
+		static List<MonoBehaviour> AllBehaviours() => GameObject.scene.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+
 		// the enabled behaviours, checked as each one's turn comes
-		static IEnumerable<MonoBehaviour> Behaviours() => GameObject.scene.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList().Where(b => b.enabled);
+		static IEnumerable<MonoBehaviour> Behaviours() => AllBehaviours().Where(b => b.enabled);
 
 		internal static void Send(Component target, string message) =>
 			target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, null);
