@@ -60,6 +60,17 @@ public class BallanceTests : Scene
 	}
 
 	[Fact]
+	public void RespawnBallLevelsBoardAndPutsBallOverThePoint()
+	{
+		BoardController board = Scenes.Board();
+		RunFrames(1);
+		board.MoveServos(500, -500);
+		board.RespawnBall(new Vector2(0.2f, -0.1f));
+		Assert.Equal(Vector3.zero, board.boardTargetAngle);
+		Assert.Equal(new Vector3(0.19f, 0.15f, -0.095f), board.ball.transform.position);
+	}
+
+	[Fact]
 	public void SetResolutionSetsScreenAndFrameRate()
 	{
 		Scenes.Ballance();

@@ -94,7 +94,7 @@ public class ScreenshotManager : MonoBehaviour
 		rpos.x = Mathf.Clamp(rpos.x, 0, Screen.width - resolution.x - 1);
 		rpos.y = Mathf.Clamp(rpos.y, 0, Screen.height - resolution.y - 1);
 
-		dataTexture.ReadPixels(new Rect(rpos.x, rpos.y, resolution.x, resolution.y), 0, 0);
+		dataTexture.ReadPixels(new Rect(rpos.x, Screen.height - rpos.y - resolution.y, resolution.x, resolution.y), 0, 0); // ReadPixels counts y from the bottom
 
 		dataTexture.Apply();
 

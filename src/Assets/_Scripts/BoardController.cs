@@ -77,8 +77,7 @@ public class BoardController : MonoBehaviour
 		MoveServos(0, 0);
 
 		pos *= 0.95f;
-		pos.y = 0.15f;
 
-		ball.transform.position = pos;
+		ball.transform.position = new Vector3(pos.x, 0.15f, pos.y); // plate x, z; 0.15 above it
 	}
 }
